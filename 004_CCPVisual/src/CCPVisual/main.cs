@@ -447,7 +447,7 @@ namespace CCPVisual
 			double best = double.MaxValue;
 			
 			//error minimization - single
-			for (int k = 0; k < numFeatures-1; k++) {
+			for (int k = 0; k < numFeatures; k++) {
 				var buffer = new [] {k};
 				currentlyBest.Add(buffer);
 				if (best > insp.error(k)) {
@@ -664,7 +664,7 @@ namespace CCPVisual
 			double best = double.MaxValue;
 			
 			//error minimization - single
-			for (int k = 0; k < numFeatures-1; k++) {
+			for (int k = 0; k < numFeatures; k++) {
 				var buffer = new [] {k};
 				currentlyBest.Add(buffer);
 				if (best > insp.error(k)) {
