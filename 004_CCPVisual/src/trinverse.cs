@@ -31,22 +31,11 @@ class trinverse
 
 
     /*************************************************************************
-    Triangular matrix inversion.
+    Triangular matrix inversion, as rmatrixtrinverse.
 
     INPUT PARAMETERS:
         A           -   matrix. Array whose indexes range within [1..N, 1..N].
-        N           -   size of matrix A.
-        IsUpper     -   True, if the upper triangle is inverted, False for
-                        the lower one.
-        IsUnitTriangular
-                    -   True, if the diagonal is taken as 1 (and not read).
-
-    OUTPUT PARAMETERS:
-        A           -   the chosen triangle holds its inverse.
-
-    Result:
-        True, if the matrix is not singular.
-        False, if a diagonal element is zero.
+        N, IsUpper, IsUnitTriangular, Result: as in rmatrixtrinverse.
     *************************************************************************/
     public static bool invtriangular(ref double[,] a, int n, bool isupper, bool isunittriangular)
     {
