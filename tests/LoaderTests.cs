@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Threading;
 using System.Windows.Forms;
 using GARNEVIA.Forms;
@@ -30,6 +31,15 @@ namespace CCPVisual.Tests
             Assert.Null(sheet.table[4, 0]);
             Assert.Equal(5.39, sheet.table[4, 1]);
             Assert.Empty(sheet.warnings);
+
+            // Ticking Class on an ignored column moves the class there and takes it back in.
+            var dialog = new ColumnsPreparationDialog(sheet.columns);
+            var grid = (DataGridView)dialog.Controls.Find("dgvMessageEditor", true)[0];
+            grid.Rows[1].Cells[2].Value = true;
+            grid.Rows[1].Cells[1].Value = true;
+            Assert.False(sheet.columns[0].result);
+            Assert.True(sheet.columns[1].result);
+            Assert.False(sheet.columns[1].ignore);
         }
 
         [Fact]
@@ -61,7 +71,17 @@ namespace CCPVisual.Tests
                 display.Restore(Sheet.Path("training.xls"), "Training", columns);
                 var trainer = new Trainer();
                 trainer.coefficients = new[] { 0.25, 0.75, 0, 0 };
-                Session(display, trainer, new Container<bool>(true)).Save(file);
+                // A file saved where the decimal separator is a comma reads the same elsewhere.
+                CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                try
+                {
+                    Session(display, trainer, new Container<bool>(true)).Save(file);
+                }
+                finally
+                {
+                    Thread.CurrentThread.CurrentCulture = culture;
+                }
 
                 var display2 = new LoaderDisplay();
                 var trainer2 = new Trainer();

@@ -57,6 +57,14 @@ namespace CCPVisual.Tests
             Results res = TrainAndForecast(new CorrelationTrainer());
             Assert.False(double.IsNaN(res.error) || double.IsInfinity(res.error));
             Assert.False(double.IsNaN(res.correlation) || double.IsInfinity(res.correlation));
+
+            // Three columns: the weights stay within Check's bounds (none negative, summing to 1),
+            // at the end of the range with the larger ratio; the other end is 0.85, 0, 0.15.
+            var sheet = new Sheet("training.xls", "Training", "Note");
+            double[] weights = new CorrelationInspector(sheet.features, sheet.objects, sheet.table, sheet.result).Check(new[] { 0, 1, 3 });
+            Assert.Equal(0, weights[0], 6);
+            Assert.Equal(0.565180, weights[1], 6);
+            Assert.Equal(0.434820, weights[2], 6);
         }
 
         [Fact]

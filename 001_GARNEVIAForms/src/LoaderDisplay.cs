@@ -39,12 +39,14 @@ namespace GARNEVIA.Forms
 				TableSelectDialog tabledDialog = new TableSelectDialog(loader.GetTables());
 				if (tabledDialog.ShowDialog() != DialogResult.OK)
 				{
+					loader.Close();
 					return;
 				}
 				_columns = loader.GetColumns(tabledDialog.table);
 				ColumnsPreparationDialog columnsDialog = new ColumnsPreparationDialog(_columns);
 				if (columnsDialog.ShowDialog() != DialogResult.OK)
 				{
+					loader.Close();
 					return;
 				}
 				// Rows and features are counted while the connection is open. The worker then
@@ -88,6 +90,7 @@ namespace GARNEVIA.Forms
 			}
 			catch (Exception ex)
 			{
+				loader.Close();
 				MessageBox.Show(this, "Error loading\r\n\r\n" + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
@@ -127,6 +130,7 @@ namespace GARNEVIA.Forms
 			}
 			catch (Exception ex)
 			{
+				loader.Close();
 				MessageBox.Show(this, "Error loading\r\n\r\n" + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}

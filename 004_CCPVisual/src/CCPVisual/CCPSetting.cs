@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using GARNEVIA.Settings;
 
@@ -42,7 +43,7 @@ namespace CCPVisual
             List<double> coefficients = new List<double>();
             XmlNodeList nodeList = coefficientsNode.SelectNodes("Coefficient");
             foreach (XmlNode coefficientNode in nodeList)
-                coefficients.Add(Double.Parse(coefficientNode.InnerXml));
+                coefficients.Add(Double.Parse(coefficientNode.InnerXml, CultureInfo.InvariantCulture));
 
             control.coefficients = coefficients.ToArray();
         }
@@ -61,7 +62,7 @@ namespace CCPVisual
             foreach (double coefficient in control.coefficients)
             {
                 XmlNode coefficientNode = node.OwnerDocument.CreateElement("Coefficient");
-                coefficientNode.InnerXml = coefficient.ToString();
+                coefficientNode.InnerXml = coefficient.ToString("R", CultureInfo.InvariantCulture);
                 coefficientsNode.AppendChild(coefficientNode);
             }
             correlationNode.AppendChild(coefficientsNode);

@@ -452,20 +452,20 @@ namespace CCPVisual
                 double xtV = 0.0;
                 double Anorm = 0.0;
 
-                // These are the quadratic coefficients. Each is weighted by the full row sum of
-                // discrepancies for feature n, and each is divided by D².
+                // These are the quadratic coefficients of the weights' discrepancy form in the
+                // scalar, each divided by D².
                 for (int n = 0; n < size; n++)
                     for (int i = 0; i < size; i++)
                     {
                         dIValue += discrepancies[subset[n], subset[i]] *
                             PhiTerm(t2, t3, t[n], bt[n]) *
-                            PhiTerm(t2, t3, t[n], bt[n]);
+                            PhiTerm(t2, t3, t[i], bt[i]);
                         xtV += discrepancies[subset[n], subset[i]] *
                             PhiTerm(t2, t3, t[n], bt[n]) *
-                            PsiTerm(t1, t2, t[n], bt[n]);
+                            PsiTerm(t1, t2, t[i], bt[i]);
                         Anorm += discrepancies[subset[n], subset[i]] *
                             PsiTerm(t1, t2, t[n], bt[n]) *
-                            PsiTerm(t1, t2, t[n], bt[n]);
+                            PsiTerm(t1, t2, t[i], bt[i]);
                     }
                 
                 dIValue /= (D * D);
@@ -525,8 +525,8 @@ namespace CCPVisual
 
                 for (int i = 0; i < size; i++)
                 {
-                    // Weight i = X·Phi_i + Psi_i/D, with X taken from the chosen candidate.
-                    answer[i] = (double) Xyear * PhiTerm(t2, t3, t[i], bt[i]) + PsiTerm(t1, t2, t[i], bt[i]) / D;
+                    // Weight i = (X·Phi_i + Psi_i)/D, with X taken from the chosen candidate.
+                    answer[i] = ((double) Xyear * PhiTerm(t2, t3, t[i], bt[i]) + PsiTerm(t1, t2, t[i], bt[i])) / D;
                 }
             }
             return answer;

@@ -518,10 +518,9 @@ namespace CCPVisual
 					}
 				}
 				
-				// Stops when at most one candidate survives this size: a single candidate cannot
-				// be extended into a pair from the same stage, so further rounds would only repeat
-				// the same best.
-				if (nextstage.Count <= 1)
+				// Stops when no candidate survives this size; a single one can still be extended
+				// by its last column's neighbours.
+				if (nextstage.Count == 0)
 					break;
 				
 				currentlyBest = nextstage;
@@ -714,7 +713,7 @@ namespace CCPVisual
 				
 				// This trainer only enumerates larger combinations and never scores them, so its
 				// reported best is always the best single column.
-				if (nextstage.Count <= 1)
+				if (nextstage.Count == 0)
 					break;
 				
 				currentlyBest = nextstage;
