@@ -51,7 +51,8 @@ namespace GARNEVIA.Forms
 			{
 				case 1:
 					// Keeps exactly one class column. Unticking the current one is ignored, and
-					// ticking another moves the flag, clears that row's ignore and redraws the old row.
+					// ticking another moves the flag, clears that row's ignore and redraws the
+					// old row.
 					if ((nResult != e.RowIndex) && (Boolean)e.Value)
 					{
 						columns[e.RowIndex].result = true;
