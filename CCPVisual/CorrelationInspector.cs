@@ -105,15 +105,15 @@ namespace CCPVisual
                 // Получаем ошибку классификации (i-го) обучающего объекта
                 for (int j=0; j<numFeatures; j++)
                 {
-                    double? apiori = Cl.Classify(j, P2);
+                    double? apriori = Cl.Classify(j, P2);
                     // Every held-out prediction is kept, including nulls, so that the variance
                     // pass can revisit it. EIi collects the sum of non-null predictions, and after
                     // division it is their mean.
-                    A[i, j] = apiori;
-                    if (apiori != null)
+                    A[i, j] = apriori;
+                    if (apriori != null)
                     {
-                        errors[j] += Math.Pow((double) apiori - (double) C[i], 2);
-                        EIi[j] += (double) apiori;
+                        errors[j] += Math.Pow((double) apriori - (double) C[i], 2);
+                        EIi[j] += (double) apriori;
                         M[j]++;
                     }
                 }
@@ -433,100 +433,100 @@ namespace CCPVisual
                 if (lshift > rshift)
                     return null;
 
-                double bkIVal = 0;
-                double whatIsIt = 0;
+                double vPhi = 0;
+                double vPsi = 0;
 
                 // получение q(xijn)
                 for (int i = 0; i < size; i++)
                 {
                     // These sums are v'·Phi/D and v'·Psi/D, the linear coefficients of the
                     // objective in the scalar.
-                    bkIVal += variances[subset[i]] * PhiTerm(t2, t3, t[i], bt[i]);
-                    whatIsIt += variances[subset[i]] * PsiTerm(t1, t2, t[i], bt[i]);
+                    vPhi += variances[subset[i]] * PhiTerm(t2, t3, t[i], bt[i]);
+                    vPsi += variances[subset[i]] * PsiTerm(t1, t2, t[i], bt[i]);
                 }
 
-                bkIVal /= D;
-                whatIsIt /= D;
+                vPhi /= D;
+                vPsi /= D;
 
-                double dIValue = 0.0;
-                double xtV = 0.0;
-                double Anorm = 0.0;
+                double phiPhi = 0.0;
+                double phiPsi = 0.0;
+                double psiPsi = 0.0;
 
                 // These are the quadratic coefficients of the weights' discrepancy form in the
                 // scalar, each divided by D².
                 for (int n = 0; n < size; n++)
                     for (int i = 0; i < size; i++)
                     {
-                        dIValue += discrepancies[subset[n], subset[i]] *
+                        phiPhi += discrepancies[subset[n], subset[i]] *
                             PhiTerm(t2, t3, t[n], bt[n]) *
                             PhiTerm(t2, t3, t[i], bt[i]);
-                        xtV += discrepancies[subset[n], subset[i]] *
+                        phiPsi += discrepancies[subset[n], subset[i]] *
                             PhiTerm(t2, t3, t[n], bt[n]) *
                             PsiTerm(t1, t2, t[i], bt[i]);
-                        Anorm += discrepancies[subset[n], subset[i]] *
+                        psiPsi += discrepancies[subset[n], subset[i]] *
                             PsiTerm(t1, t2, t[n], bt[n]) *
                             PsiTerm(t1, t2, t[i], bt[i]);
                     }
                 
-                dIValue /= (D * D);
-                xtV /= (D * D);
-                Anorm /= (D * D);
+                phiPhi /= (D * D);
+                phiPsi /= (D * D);
+                psiPsi /= (D * D);
 
                 // XValue is a stationary point of the objective between the bounds. It is used
                 // only when it lies strictly inside (lshift, rshift).
-                double XValue = (bkIVal * dIValue + 2 * xtV * dIValue +
-                                 2 * bkIVal * Anorm) / (2 * bkIVal * xtV -
-                                                     2 * dIValue * whatIsIt -
-                                                     bkIVal * bkIVal);
+                double XValue = (vPhi * phiPhi + 2 * phiPsi * phiPhi +
+                                 2 * vPhi * psiPsi) / (2 * vPhi * phiPsi -
+                                                     2 * phiPhi * vPsi -
+                                                     vPhi * vPhi);
 
                 // The scalar is chosen among the two interval ends and the interior point, by the
                 // largest ratio. Because the best value starts at 0, only a positive ratio is
                 // accepted. A NaN ratio, from a negative square root, never wins the comparison.
                 double functionValue = 0.0;
-                double? Xyear = null;
+                double? bestX = null;
 
-                double tmpPhi = (bkIVal * lshift + whatIsIt) /
-                    Math.Sqrt(bkIVal * lshift + whatIsIt -
-                      (dIValue * lshift * lshift + 2 * xtV * lshift + Anorm));
+                double ratio = (vPhi * lshift + vPsi) /
+                    Math.Sqrt(vPhi * lshift + vPsi -
+                      (phiPhi * lshift * lshift + 2 * phiPsi * lshift + psiPsi));
 
-                if (tmpPhi > functionValue)
+                if (ratio > functionValue)
                 {
-                    functionValue = tmpPhi;
-                    Xyear = lshift;
+                    functionValue = ratio;
+                    bestX = lshift;
                 }
 
-                tmpPhi = (bkIVal * rshift + whatIsIt) /
-                    Math.Sqrt(bkIVal * rshift + whatIsIt -
-                      (dIValue * rshift * rshift + 2 * xtV * rshift + Anorm));
+                ratio = (vPhi * rshift + vPsi) /
+                    Math.Sqrt(vPhi * rshift + vPsi -
+                      (phiPhi * rshift * rshift + 2 * phiPsi * rshift + psiPsi));
 
-                if (tmpPhi > functionValue)
+                if (ratio > functionValue)
                 {
-                    functionValue = tmpPhi;
-                    Xyear = rshift;
+                    functionValue = ratio;
+                    bestX = rshift;
                 }
 
                 // Area shift
                 if ((lshift < XValue) && (XValue < rshift))
                 {
-                    tmpPhi = (bkIVal * XValue + whatIsIt) /
-                    Math.Sqrt(bkIVal * XValue + whatIsIt -
-                      (dIValue * XValue * XValue + 2 * xtV * XValue + Anorm));
+                    ratio = (vPhi * XValue + vPsi) /
+                    Math.Sqrt(vPhi * XValue + vPsi -
+                      (phiPhi * XValue * XValue + 2 * phiPsi * XValue + psiPsi));
 
-                    if (tmpPhi > functionValue)
+                    if (ratio > functionValue)
                     {
-                        functionValue = tmpPhi;
-                        Xyear = XValue;
+                        functionValue = ratio;
+                        bestX = XValue;
                     }
                 }
 
                 // No candidate gave a positive ratio, so the subset is rejected.
-                if (Xyear == null)
+                if (bestX == null)
                     return null;
 
                 for (int i = 0; i < size; i++)
                 {
                     // Weight i = (X·Phi_i + Psi_i)/D, with X taken from the chosen candidate.
-                    answer[i] = ((double) Xyear * PhiTerm(t2, t3, t[i], bt[i]) + PsiTerm(t1, t2, t[i], bt[i])) / D;
+                    answer[i] = ((double) bestX * PhiTerm(t2, t3, t[i], bt[i]) + PsiTerm(t1, t2, t[i], bt[i])) / D;
                 }
             }
             return answer;

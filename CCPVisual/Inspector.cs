@@ -87,10 +87,10 @@ namespace CCPVisual
                 {
                     // A null result means feature j could not classify this object. Such objects
                     // are left out of that feature's mean squared error and its count.
-                    double? apiori = Cl.Classify(j, P2);
-                    if (apiori != null)
+                    double? apriori = Cl.Classify(j, P2);
+                    if (apriori != null)
                     {
-                        errors[j] += Math.Pow((double) apiori - (double) C[i], 2);
+                        errors[j] += Math.Pow((double) apriori - (double) C[i], 2);
                         countErrorFeature[j]++;
                     }
                 }

@@ -15,38 +15,38 @@ namespace GARNEVIA.Forms
 
 		private void InitializeComponent()
 		{
-			this.dgvMessageEditor = new System.Windows.Forms.DataGridView();
+			this.dgvColumns = new System.Windows.Forms.DataGridView();
 			this.bOk = new System.Windows.Forms.Button();
 			this.bCancel = new System.Windows.Forms.Button();
 			this.cName = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.cClass = new System.Windows.Forms.DataGridViewCheckBoxColumn();
 			this.cIgnore = new System.Windows.Forms.DataGridViewCheckBoxColumn();
-			((System.ComponentModel.ISupportInitialize)(this.dgvMessageEditor)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.dgvColumns)).BeginInit();
 			this.SuspendLayout();
 			// 
-			// dgvMessageEditor
+			// dgvColumns
 			// 
-			this.dgvMessageEditor.AllowUserToAddRows = false;
-			this.dgvMessageEditor.AllowUserToDeleteRows = false;
-			this.dgvMessageEditor.AllowUserToResizeRows = false;
-			this.dgvMessageEditor.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
+			this.dgvColumns.AllowUserToAddRows = false;
+			this.dgvColumns.AllowUserToDeleteRows = false;
+			this.dgvColumns.AllowUserToResizeRows = false;
+			this.dgvColumns.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
 			| System.Windows.Forms.AnchorStyles.Left)
 			| System.Windows.Forms.AnchorStyles.Right)));
-			this.dgvMessageEditor.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
-			this.dgvMessageEditor.ClipboardCopyMode = System.Windows.Forms.DataGridViewClipboardCopyMode.Disable;
-			this.dgvMessageEditor.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
-			this.dgvMessageEditor.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
+			this.dgvColumns.AutoSizeColumnsMode = System.Windows.Forms.DataGridViewAutoSizeColumnsMode.AllCells;
+			this.dgvColumns.ClipboardCopyMode = System.Windows.Forms.DataGridViewClipboardCopyMode.Disable;
+			this.dgvColumns.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
+			this.dgvColumns.Columns.AddRange(new System.Windows.Forms.DataGridViewColumn[] {
 			this.cName,
 			this.cClass,
 			this.cIgnore});
-			this.dgvMessageEditor.Location = new System.Drawing.Point(12, 12);
-			this.dgvMessageEditor.Name = "dgvMessageEditor";
-			this.dgvMessageEditor.RowHeadersVisible = false;
-			this.dgvMessageEditor.Size = new System.Drawing.Size(261, 266);
-			this.dgvMessageEditor.TabIndex = 1;
-			this.dgvMessageEditor.VirtualMode = true;
-			this.dgvMessageEditor.CellValueNeeded += new System.Windows.Forms.DataGridViewCellValueEventHandler(this.dgvMessageEditor_CellValueNeeded);
-			this.dgvMessageEditor.CellValuePushed += new System.Windows.Forms.DataGridViewCellValueEventHandler(this.dgvMessageEditor_CellValuePushed);
+			this.dgvColumns.Location = new System.Drawing.Point(12, 12);
+			this.dgvColumns.Name = "dgvColumns";
+			this.dgvColumns.RowHeadersVisible = false;
+			this.dgvColumns.Size = new System.Drawing.Size(261, 266);
+			this.dgvColumns.TabIndex = 1;
+			this.dgvColumns.VirtualMode = true;
+			this.dgvColumns.CellValueNeeded += new System.Windows.Forms.DataGridViewCellValueEventHandler(this.dgvColumns_CellValueNeeded);
+			this.dgvColumns.CellValuePushed += new System.Windows.Forms.DataGridViewCellValueEventHandler(this.dgvColumns_CellValuePushed);
 			// 
 			// bOk
 			// 
@@ -97,17 +97,17 @@ namespace GARNEVIA.Forms
 			this.ClientSize = new System.Drawing.Size(285, 319);
 			this.Controls.Add(this.bCancel);
 			this.Controls.Add(this.bOk);
-			this.Controls.Add(this.dgvMessageEditor);
+			this.Controls.Add(this.dgvColumns);
 			this.MinimumSize = new System.Drawing.Size(293, 347);
 			this.Name = "ColumnsPreparationDialog";
 			this.ShowIcon = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "Choose Columns";
-			((System.ComponentModel.ISupportInitialize)(this.dgvMessageEditor)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.dgvColumns)).EndInit();
 			this.ResumeLayout(false);
 		}
 
-		private System.Windows.Forms.DataGridView dgvMessageEditor;
+		private System.Windows.Forms.DataGridView dgvColumns;
 		private System.Windows.Forms.Button bOk;
 		private System.Windows.Forms.Button bCancel;
 		private System.Windows.Forms.DataGridViewTextBoxColumn cName;

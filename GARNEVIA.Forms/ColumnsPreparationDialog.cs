@@ -21,11 +21,11 @@ namespace GARNEVIA.Forms
 			{
 				// The grid is in virtual mode, so these rows are empty placeholders. Their cells
 				// are filled by CellValueNeeded.
-				this.dgvMessageEditor.Rows.Add();
+				this.dgvColumns.Rows.Add();
 			}
 		}
 
-		private void dgvMessageEditor_CellValueNeeded(Object sender, DataGridViewCellValueEventArgs e)
+		private void dgvColumns_CellValueNeeded(Object sender, DataGridViewCellValueEventArgs e)
 		{
 			if (e.RowIndex >= columns.Count)
 			{
@@ -45,7 +45,7 @@ namespace GARNEVIA.Forms
 			}
 		}
 
-		private void dgvMessageEditor_CellValuePushed(Object sender, DataGridViewCellValueEventArgs e)
+		private void dgvColumns_CellValuePushed(Object sender, DataGridViewCellValueEventArgs e)
 		{
 			switch (e.ColumnIndex)
 			{
@@ -57,9 +57,9 @@ namespace GARNEVIA.Forms
 					{
 						columns[e.RowIndex].result = true;
 						columns[e.RowIndex].ignore = false;
-						dgvMessageEditor.UpdateCellValue(2, e.RowIndex);
+						dgvColumns.UpdateCellValue(2, e.RowIndex);
 						columns[nResult].result = false;
-						dgvMessageEditor.UpdateCellValue(e.ColumnIndex, nResult);
+						dgvColumns.UpdateCellValue(e.ColumnIndex, nResult);
 						nResult = e.RowIndex;
 					}
 					break;

@@ -18,7 +18,7 @@ namespace GARNEVIA.Forms
 		private OleDbDataReader reader = null;
 		private Int32 rowCount = 0;
 		private Boolean warned = false;
-		private Boolean repeate = false;
+		private Boolean repeat = false;
 		private Nullable<Double>[,] _table = null;
 		private Nullable<Double>[] _result = null;
 		private String[] _names = null;
@@ -167,14 +167,14 @@ namespace GARNEVIA.Forms
 
 		public Boolean ParseLine(List<LoaderColumn> columns)
 		{
-			// After the first unreadable value throws, repeate makes the next call parse the same
+			// After the first unreadable value throws, repeat makes the next call parse the same
 			// row again without reading forward. Because warned is then true, the failure is
 			// swallowed and the value stays null.
-			if (!repeate && !reader.Read())
+			if (!repeat && !reader.Read())
 			{
 				return false;
 			}
-			repeate = false;
+			repeat = false;
 			Int32 o = 0;
 			Nullable<Double> value;
 			Int32 ordinal;
@@ -198,7 +198,7 @@ namespace GARNEVIA.Forms
 					if (!warned)
 					{
 						warned = true;
-						repeate = true;
+						repeat = true;
 						throw new LoaderException("Unable to read value of " + c.name + " in " + (rowCount + 1) + "-th row. Similar values will be treated as unknown.");
 					}
 				}

@@ -36,13 +36,13 @@ namespace GARNEVIA.Forms
 					return;
 				}
 				loader.Open(openDialog.FileName);
-				TableSelectDialog tabledDialog = new TableSelectDialog(loader.GetTables());
-				if (tabledDialog.ShowDialog() != DialogResult.OK)
+				TableSelectDialog tableDialog = new TableSelectDialog(loader.GetTables());
+				if (tableDialog.ShowDialog() != DialogResult.OK)
 				{
 					loader.Close();
 					return;
 				}
-				_columns = loader.GetColumns(tabledDialog.table);
+				_columns = loader.GetColumns(tableDialog.table);
 				ColumnsPreparationDialog columnsDialog = new ColumnsPreparationDialog(_columns);
 				if (columnsDialog.ShowDialog() != DialogResult.OK)
 				{
@@ -51,7 +51,7 @@ namespace GARNEVIA.Forms
 				}
 				// Rows and features are counted while the connection is open. The worker then
 				// reopens the file on its own thread.
-				Int32 o = loader.GetCount(tabledDialog.table);
+				Int32 o = loader.GetCount(tableDialog.table);
 				Int32 f = 0;
 				foreach (LoaderColumn c in _columns)
 				{
@@ -80,12 +80,12 @@ namespace GARNEVIA.Forms
 				// arrays.
 				loader.SetDimensions(o, f);
 				tbInputFile.Text = openDialog.FileName;
-				tbInputTable.Text = tabledDialog.table;
+				tbInputTable.Text = tableDialog.table;
 				var parameters = new LoaderDisplayWorkerParameters();
 				parameters.file = openDialog.FileName;
 				parameters.loader = this.loader;
 				parameters.columns = _columns;
-				parameters.table = tabledDialog.table;
+				parameters.table = tableDialog.table;
 				this.bgwLoader.RunWorkerAsync(parameters);
 			}
 			catch (Exception ex)

@@ -34,7 +34,7 @@ namespace CCPVisual.Tests
 
             // Ticking Class on an ignored column moves the class there and takes it back in.
             var dialog = new ColumnsPreparationDialog(sheet.columns);
-            var grid = (DataGridView)dialog.Controls.Find("dgvMessageEditor", true)[0];
+            var grid = (DataGridView)dialog.Controls.Find("dgvColumns", true)[0];
             grid.Rows[1].Cells[2].Value = true;
             grid.Rows[1].Cells[1].Value = true;
             Assert.False(sheet.columns[0].result);
