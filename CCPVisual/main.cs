@@ -463,9 +463,7 @@ namespace CCPVisual
 			for (int j = 0; j < numFeatures-1; j++) {
 				var temp = new List<int>();
 				for (int i = j+1; i < numFeatures; i++) {
-					var buffer = new [] { j, i };
-					var cbuffer = insp.Check(buffer);
-					if (cbuffer != null) {
+					if (insp.Check(new [] { j, i }) != null) {
 						temp.Add(i);
 					}
 				}
@@ -538,8 +536,7 @@ namespace CCPVisual
 			log.Break();
 			log.Log("Weights: ");
 			foreach (var item in coefficients) {
-			    double temp = (double)item;
-				log.Log(temp + " ");
+				log.Log(item + " ");
 			}
 			log.Break(); log.Break();
 			// Expands the chosen subset into a full-width weight vector, zero for unused columns,
@@ -594,9 +591,9 @@ namespace CCPVisual
 				double dif = Cl.Classify(coefficients, temp);
 				// Value throws if a known outcome in the forecast table is missing, so every row
 				// of that table must have an outcome.
-				error += ((double)C2[objno].Value - dif) * ((double)C2[objno].Value - dif);
+				error += (C2[objno].Value - dif) * (C2[objno].Value - dif);
 				result += dif/numObjects2;
-				middle += (double)C2[objno].Value/numObjects2;
+				middle += C2[objno].Value/numObjects2;
 			}
 			
 			//covariance
@@ -610,9 +607,9 @@ namespace CCPVisual
 				// Pearson correlation between forecast and known outcome, built from the means
 				// found in the first pass. If every forecast, or every known outcome, is equal,
 				// one sum is zero and the result is NaN.
-				corr  += ((double)C2[objno].Value - middle) * (        dif - result);
+				corr  += (C2[objno].Value - middle) * (        dif - result);
 				corr1 += (               dif - result) * (        dif - result);
-				corr2 += ((double)C2[objno].Value - middle) * ((double)C2[objno].Value - middle);
+				corr2 += (C2[objno].Value - middle) * (C2[objno].Value - middle);
 			}
 			
 			// Mean squared error over the forecast rows; with zero rows both results become NaN.
@@ -679,9 +676,7 @@ namespace CCPVisual
 			for (int j = 0; j < numFeatures-1; j++) {
 				var temp = new List<int>();
 				for (int i = j+1; i < numFeatures; i++) {
-					var buffer = new [] { j, i };
-					var cbuffer = insp.Check(buffer);
-					if (cbuffer != null) {
+					if (insp.Check(new [] { j, i }) != null) {
 						temp.Add(i);
 					}
 				}
@@ -731,8 +726,7 @@ namespace CCPVisual
 			log.Break();
 			log.Log("Weights: ");
 			foreach (var item in coefficients) {
-			    double temp = (double)item;
-				log.Log(temp + " ");
+				log.Log(item + " ");
 			}
 			log.Break(); log.Break();
 			this.coefficients = new double[numFeatures];
@@ -783,9 +777,9 @@ namespace CCPVisual
 				for (int j = 0; j < numFeatures; j++)
 					temp[j] = P2[objno, j];
 				double dif = Cl.Classify(coefficients, temp);
-				error += ((double)C2[objno].Value - dif) * ((double)C2[objno].Value - dif);
+				error += (C2[objno].Value - dif) * (C2[objno].Value - dif);
 				result += dif/numObjects2;
-				middle += (double)C2[objno].Value/numObjects2;
+				middle += C2[objno].Value/numObjects2;
 			}
 			
 			//covariance
@@ -796,9 +790,9 @@ namespace CCPVisual
 				for (int j = 0; j < numFeatures; j++)
 					temp[j] = P2[objno, j];
 				double dif = Cl.Classify(coefficients, temp);
-				corr  += ((double)C2[objno].Value - middle) * (        dif - result);
+				corr  += (C2[objno].Value - middle) * (        dif - result);
 				corr1 += (               dif - result) * (        dif - result);
-				corr2 += ((double)C2[objno].Value - middle) * ((double)C2[objno].Value - middle);
+				corr2 += (C2[objno].Value - middle) * (C2[objno].Value - middle);
 			}
 			
 			return new Results(){
