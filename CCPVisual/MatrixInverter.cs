@@ -25,28 +25,24 @@ class MatrixInverter
         ref int[] pivots,
         int n)
     {
-        bool result = new bool();
-        double[] work = new double[0];
         int i = 0;
         int j = 0;
         int jp = 0;
         double v = 0;
         int k = 0;
 
-        result = true;
         if( n==0 )
         {
-            return result;
+            return true;
         }
-        work = new double[n-1+1];
+        double[] work = new double[n];
         
         //
         // Form inv(U)
         //
         if( !trinverse.rmatrixtrinverse(ref a, n, true, false) )
         {
-            result = false;
-            return result;
+            return false;
         }
         
         //
@@ -107,7 +103,7 @@ class MatrixInverter
             }
             j = j-1;
         }
-        return result;
+        return true;
     }
 
 
@@ -123,14 +119,12 @@ class MatrixInverter
     *************************************************************************/
     public static bool rmatrixinverse(ref double[,] a, int n)
     {
-        bool result = new bool();
         int[] pivots = new int[0];
 
         // A is overwritten by its LU factors and then by the inverse. The caller's array is
         // therefore lost even when the result is false.
         LuDecomposition.rmatrixlu(ref a, n, n, ref pivots);
-        result = rmatrixluinverse(ref a, ref pivots, n);
-        return result;
+        return rmatrixluinverse(ref a, ref pivots, n);
     }
 
 
@@ -156,30 +150,25 @@ class MatrixInverter
         ref int[] pivots,
         int n)
     {
-        bool result = new bool();
-        double[] work = new double[0];
         int i = 0;
         int j = 0;
         int jp = 0;
         double v = 0;
         int k = 0;
-        int tmpi = 0;
 
-        result = true;
         if( n==0 )
         {
-            return result;
+            return true;
         }
         // work holds indices up to n, so its length is n+1.
-        work = new double[n+1];
+        double[] work = new double[n+1];
         
         //
         // Form inv(U)
         //
         if( !trinverse.invtriangular(ref a, n, true, false) )
         {
-            result = false;
-            return result;
+            return false;
         }
         
         //
@@ -203,11 +192,10 @@ class MatrixInverter
             //
             if( j<n )
             {
-                tmpi = j+1;
                 for(i = 1; i <= n; i++)
                 {
                     v = 0.0;
-                    for(k = tmpi; k <= n; k++)
+                    for(k = j+1; k <= n; k++)
                     {
                         v = v + a[i,k]*work[k];
                     }
@@ -239,7 +227,7 @@ class MatrixInverter
                 }
             }
         }
-        return result;
+        return true;
     }
 
 
@@ -258,12 +246,10 @@ class MatrixInverter
     *************************************************************************/
     public static bool inverse(ref double[,] a, int n)
     {
-        bool result = new bool();
         int[] pivots = new int[0];
 
         // Same contract as rmatrixinverse, but A must be laid out 1-based.
         LuDecomposition.ludecomposition(ref a, n, n, ref pivots);
-        result = inverselu(ref a, ref pivots, n);
-        return result;
+        return inverselu(ref a, ref pivots, n);
     }
 }
