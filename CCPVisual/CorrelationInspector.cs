@@ -197,7 +197,6 @@ namespace CCPVisual
         {
             double result = 0.0;
 
-            int numObjects = this.numObjects;
             if (numObjects == 0)
                 throw new Exception("Empty values");
 
@@ -230,7 +229,6 @@ namespace CCPVisual
         {
             double result = 0;
 
-            int numObjects = this.numObjects;
             if (numObjects == 0)
                 throw new Exception("Empty values");
 
@@ -272,7 +270,6 @@ namespace CCPVisual
             double variance2 = GetVariance(feature2);
             double result = 0;
 
-            int numObjects = this.numObjects;
             if (numObjects == 0)
                 throw new Exception("Incorrect values");
 
